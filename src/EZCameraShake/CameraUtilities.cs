@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace EZCameraShake
+{
+    public class CameraUtilities
+    {
+        public static Vector3 SmoothDampEuler(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime)
+        {
+            Vector3 result;
+
+            // Each axis is damped as an angle, so going from 350 to 10 degrees moves 20 degrees
+            // across 360 rather than 340 back.
+            result.x = Mathf.SmoothDampAngle(current.x, target.x, ref velocity.x, smoothTime);
+            result.y = Mathf.SmoothDampAngle(current.y, target.y, ref velocity.y, smoothTime);
+            result.z = Mathf.SmoothDampAngle(current.z, target.z, ref velocity.z, smoothTime);
+
+            return result;
+        }
+
+        public static Vector3 MultiplyVectors(Vector3 v, Vector3 w)
+        {
+            v.x *= w.x;
+            v.y *= w.y;
+            v.z *= w.z;
+
+            return v;
+        }
+    }
+}
