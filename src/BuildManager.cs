@@ -1,0 +1,5 @@
+public static class BuildManager
+{
+    public static bool isBuildModeActive;
+    public static string csvText;
+}
