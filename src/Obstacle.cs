@@ -51,12 +51,11 @@ public class Obstacle : MonoBehaviour {
         if (!hasContinuousMotion)
             return;
 
-        // Pattern 1 multiplies the whole target position by Time.fixedDeltaTime, so its path is
-        // scaled down toward the origin unlike patterns 2 and 0.
+        // Each pattern's path starts at startPos.
         switch (pattern)
         {
             case 1:
-                rigid.MovePosition((startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * bmrg) - symmetricVec * Mathf.Cos((Time.time - startingTime) * 0.5f * bmrg) + symmetricVec) * Time.fixedDeltaTime);
+                rigid.MovePosition(startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * bmrg) - symmetricVec * Mathf.Cos((Time.time - startingTime) * 0.5f * bmrg) + symmetricVec);
                 break;
             case 2:
                 // The sideways term oscillates at twice the main frequency (bmrg versus 0.5 bmrg),

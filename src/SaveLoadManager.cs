@@ -61,11 +61,11 @@ public class SaveLoadManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Always returns true, so the admin toggle in SceneTransmission always writes 12.
+    /// Admin rights are 55; the admin toggle in SceneTransmission switches between 55 and 12.
     /// </summary>
     public static bool isAdmin()
     {
-        return true;
+        return getAdminRights() == 55;
     }
 
     public static void setLevelCycle(int i)
