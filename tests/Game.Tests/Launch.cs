@@ -7,7 +7,16 @@ using UnityEngine;
 /// <summary>Starts the game as a fresh install would, through the host, and reads what it did.</summary>
 static class Launch
 {
+    static string prefs;
+
     public static void Fresh(string buildFile = null)
+    {
+        prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
+        Again(buildFile);
+    }
+
+    /// <summary>Starts the game again with the values the last launch saved.</summary>
+    public static void Again(string buildFile = null)
     {
         Engine.echo = false;
         Engine.Reset();
@@ -17,7 +26,6 @@ static class Launch
         SdkManager.adNum = 0;
         BuildManager.isBuildModeActive = false;
         AdNetwork.rewardedReady = true;
-        string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
         Host.Start(prefs, buildFile);
     }
 
@@ -28,7 +36,27 @@ static class Launch
         Do("wait 3.6");
     }
 
-    public static string Do(params string[] commands) => commands.Select(Host.Execute).Last();
+    public static string Do(params string[] commands)
+    {
+        string screen = null;
+        foreach (string command in commands)
+            screen = Host.Execute(command);
+        return screen;
+    }
+
+    /// <summary>Starts a run and steers the ball into the lane of an obstacle of the other colour.</summary>
+    public static void FailRun()
+    {
+        Do("click btn_play", "drag 300 0");
+        UntilStopped(30);
+    }
+
+    /// <summary>Runs frames until the run ends, at most the given seconds.</summary>
+    public static void UntilStopped(float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && GameManager.isRunning; i++)
+            Engine.Frame();
+    }
 
     public static bool Logged(string text) => Engine.log.Any(line => line.Contains(text));
 
