@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// Store listener for the single ad-removal product; nothing here calls UnityPurchasing.Initialize,
-/// so the controller fields are set only if another component initializes with this listener.
+/// Store listener for the single ad-removal product; InitializePurchasing starts the store with
+/// this listener, which then sets the controller fields.
 /// </summary>
 public class Purchaser : MonoBehaviour, IStoreListener
 {
@@ -23,7 +23,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
     }
 
     /// <summary>
-    /// Returns immediately whether or not the store is ready; it starts no connection itself.
+    /// Returns at once when the store is ready; otherwise starts it with the removeads product.
     /// </summary>
     public void InitializePurchasing()
     {
@@ -33,6 +33,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
             // ... we are done here.
             return;
         }
+        ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(removeads, ProductType.NonConsumable);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     private bool IsInitialized()

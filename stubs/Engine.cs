@@ -242,8 +242,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray())
-                g.destroyed = true;
-            objects.Clear();
+                DestroyNow(g);
             routines.Clear();
             invokes.Clear();
             doomed.Clear();
