@@ -20,13 +20,7 @@ namespace UnityEngine
 
     public class WWW
     {
-        public readonly string url;
-
-        public WWW(string url)
-        {
-            this.url = url;
-            Debug.Log("GET " + url);
-        }
+        public WWW(string url) => Debug.Log("GET " + url);
 
         public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
     }

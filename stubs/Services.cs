@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime = 1 / 60f, unscaledDeltaTime = 1 / 60f, fixedDeltaTime = 0.02f, timeScale = 1;
+        public static float time, deltaTime = 1 / 60f, unscaledDeltaTime = 1 / 60f, timeScale = 1;
         public static int frameCount;
     }
 
