@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public Quaternion rotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.eulerAngles; }
 
-        public Transform parent { get => _parent; set => SetParent(value); }
+        public Transform parent => _parent;
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {

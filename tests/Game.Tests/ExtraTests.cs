@@ -7,9 +7,7 @@ public class ExtraTests
 {
     static string OpenRatePrompt()
     {
-        Launch.Fresh();
-        PlayerPrefs.SetInt("lvl", 3);
-        Launch.Do("wait 3.6");
+        Launch.ToLevel(3);
         AdNetwork.rewardedReady = false;
         Launch.FailRun();
         return Launch.Do("wait 1.1", "click btn_restart");

@@ -29,6 +29,14 @@ static class Launch
         Host.Start(prefs, buildFile);
     }
 
+    /// <summary>A fresh install, saved at the given level, that has passed the splash.</summary>
+    public static void ToLevel(int level)
+    {
+        Fresh();
+        PlayerPrefs.SetInt("lvl", level);
+        Do("wait 3.6");
+    }
+
     /// <summary>A fresh install that has passed the splash and shows the game scene.</summary>
     public static void ToGame()
     {

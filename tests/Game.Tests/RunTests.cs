@@ -58,9 +58,8 @@ public class RunTests
     [Fact]
     public void ObstaclesStartInViewAreDestroyedBehindAndCountCoinsPastTheEdge()
     {
-        Launch.Fresh();
-        PlayerPrefs.SetInt("lvl", 2);
-        Launch.Do("wait 3.6", "click btn_play");
+        Launch.ToLevel(2);
+        Launch.Do("click btn_play");
         Obstacle pushed = ObstacleAt(7, 12);
         Vector3 start = pushed.transform.position;
 
@@ -194,9 +193,8 @@ public class RunTests
     [Fact]
     public void BoomerangPatternOneCirclesAroundWhereItStarted()
     {
-        Launch.Fresh();
-        PlayerPrefs.SetInt("lvl", 3);
-        Launch.Do("wait 3.6", "click btn_play");
+        Launch.ToLevel(3);
+        Launch.Do("click btn_play");
         Obstacle boomerang = ObstacleAt(2, 17);
         Vector3 start = boomerang.transform.position;
 
