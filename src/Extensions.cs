@@ -29,6 +29,13 @@ public static class Extensions
         return result;
     }
 
+    /// <summary>"1.2" as "001002000": the first three parts, each padded to three digits.</summary>
+    public static string ToVersionDigits(this string s)
+    {
+        string[] parts = (s + ".0.0").Split('.');
+        return parts[0].PadLeft(3, '0') + parts[1].PadLeft(3, '0') + parts[2].PadLeft(3, '0');
+    }
+
     public static string[] TrimSplit(this string s, char c)
     {
         string[] parts = s.Split(c);

@@ -301,18 +301,18 @@ public class GameManager : MonoBehaviour
         // 'p' and 's' both report success; any character other than 'f' or 'r' sends nothing.
         if (c == 'p' || c == 's')
         {
-            WWW www = new WWW(link + "success");
-            yield return www;
+            using (WWW www = new WWW(link + "success"))
+                yield return www;
         }
         else if (c == 'f')
         {
-            WWW www = new WWW(link + "fail");
-            yield return www;
+            using (WWW www = new WWW(link + "fail"))
+                yield return www;
         }
         else if (c == 'r')
         {
-            WWW www = new WWW(link + "reached");
-            yield return www;
+            using (WWW www = new WWW(link + "reached"))
+                yield return www;
         }
         yield break;
     }

@@ -102,14 +102,13 @@ public class LevelGenerator : MonoBehaviour {
 	private void SortLevels()
 	{
 		
-		// Dots are stripped and the digits read as one number, so "1.2.3" becomes 123; versions
-		// with different digit counts compare unevenly, "1.10" giving 110 against "1.9.9" giving
-		// 199.
-		string appVersion = FirebaseRemoteConfig.GetValue("app_version").StringValue.Replace(".", string.Empty); ;
+		// Each version becomes three parts of three digits, read as one number, so "1.2.3" becomes
+		// 1002003 and "1.10" (1010000) compares above "1.9.9" (1009009).
+		string appVersion = FirebaseRemoteConfig.GetValue("app_version").StringValue.ToVersionDigits(); ;
 		
-		string modifyVersion = FirebaseRemoteConfig.GetValue("modify_version").StringValue.Replace(".", string.Empty);
+		string modifyVersion = FirebaseRemoteConfig.GetValue("modify_version").StringValue.ToVersionDigits();
 		
-		string storedVersion = Application.version.Replace(".", string.Empty);
+		string storedVersion = Application.version.ToVersionDigits();
 		
 		int lastVersionInt = 0;
 		int modifyVersionInt = 0;

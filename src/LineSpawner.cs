@@ -13,7 +13,7 @@ public class LineSpawner : MonoBehaviour {
 			return;
 		}
 		
-		DestroyObject(other);
+		DestroyObject(other.gameObject);
 		levelGenerator.CreateObstaclesOnALine(other.GetComponent<Obstacle>().j);
 	}
 }

@@ -138,8 +138,8 @@ public class Obstacle : MonoBehaviour {
     }
 
     /// <summary>
-    /// The first real hit ends scripted motion for good: the coroutine stops, drag rises to 0.8 and
-    /// the component disables itself.
+    /// The first real hit ends scripted motion for good: the coroutine stops and drag rises to 0.8;
+    /// Update still counts the coin.
     /// </summary>
     void OnCollisionEnter(Collision collision)
     {
@@ -163,7 +163,6 @@ public class Obstacle : MonoBehaviour {
         GetComponent<Collider>().material = GameManager.instance.levelGenerator.physMats[1];
         rigid.drag = 0.8f;
         rigid.angularDrag = 0.8f;
-        this.enabled = false;
     }
 
     public void setType(Vector3 scale, bool isFriend, Material mat)
@@ -227,8 +226,6 @@ public class Obstacle : MonoBehaviour {
             rigid.drag = frictionOrPattern / 10f;
             if (frictionOrPattern == 0)
                 GetComponent<Collider>().material = GameManager.instance.levelGenerator.physMats[0];
-            // A friction-only obstacle needs no Update work, so the component is disabled here.
-            this.enabled = false;
         }
         else
         {

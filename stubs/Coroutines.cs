@@ -18,9 +18,11 @@ namespace UnityEngine
 
     public class WaitForFixedUpdate { }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url) => Debug.Log("GET " + url);
+
+        public void Dispose() { }
 
         public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
     }

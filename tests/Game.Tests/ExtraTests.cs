@@ -170,7 +170,7 @@ public class ExtraTests
         creator.AddComponent<Obstacle>().j = 1;
         Launch.Do("wait 0.1");
         Assert.Equal(lineOne + 3, Engine.all.Count(g => g != creator && g.GetComponent<Obstacle>()?.j == 1));
-        Assert.Null(creator.GetComponent<BoxCollider2D>());
+        Assert.True(creator == null);
 
         Launch.Do("click btn_level");
         Assert.Equal(2, PlayerPrefs.GetInt("lvl", 0));

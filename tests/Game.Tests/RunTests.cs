@@ -75,6 +75,20 @@ public class RunTests
         Assert.Contains("gamesLabel \"本局金币：1\"", Launch.Do("wait 0.1"));
     }
 
+    [Fact]
+    public void MovingObstaclesCountCoinsPastTheEdgeToo()
+    {
+        Launch.ToLevel(2);
+        Launch.Do("click btn_play");
+        Obstacle drifting = ObstacleAt(7, 12), swinging = ObstacleAt(3, 16);
+        swinging.rigid.position = ObstacleAt(2, 14).rigid.position;
+        Launch.Do("wait 0.1");
+
+        drifting.rigid.position += Vector3.forward * 2;
+        swinging.rigid.position += Vector3.forward * 2;
+        Assert.Contains("gamesLabel \"本局金币：2\"", Launch.Do("wait 0.1"));
+    }
+
     [Theory]
     [InlineData(true, "pnl_continue")]
     [InlineData(false, "pnl_restart")]
