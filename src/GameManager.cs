@@ -123,7 +123,7 @@ public class GameManager : MonoBehaviour
             cameraController.setSpeed(speedList[1] * (0.0085f));
         
         else if (SaveLoadManager.getLevelCycle() < this.speedList.Count - 1)
-            cameraController.setSpeed(speedList[(int)SaveLoadManager.getLevelCycle() + 1] / 100f);
+            cameraController.setSpeed(speedList[SaveLoadManager.getLevelCycle() + 1] / 100f);
         
         else
             cameraController.setSpeed(speedList[this.speedList.Count - 1] / 100f);

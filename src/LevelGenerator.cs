@@ -412,22 +412,22 @@ public class LevelGenerator : MonoBehaviour {
 				// of the way down is labelled 75 percent of the height.
 				if (j == data_column_length / 4)
 				{
-					GameManager.instance.uiManager.set75LineHeight(startPos_y - ((float)j - 0.5f) * step, screen_width / 2f);
+					GameManager.instance.uiManager.set75LineHeight(startPos_y - (j - 0.5f) * step, screen_width / 2f);
 				}
 
 				else if (j == 2 * data_column_length / 4)
 				{
-					GameManager.instance.uiManager.set50LineHeight(startPos_y - ((float)j - 0.5f) * step, screen_width / 2f);
+					GameManager.instance.uiManager.set50LineHeight(startPos_y - (j - 0.5f) * step, screen_width / 2f);
 				}
 				else if (j == 3 * data_column_length / 4)
 				{
-					GameManager.instance.uiManager.set25LineHeight(startPos_y - ((float)j - 0.5f) * step, screen_width / 2f);
+					GameManager.instance.uiManager.set25LineHeight(startPos_y - (j - 0.5f) * step, screen_width / 2f);
 				}
 				// The best line is counted from the bottom: bestHeight 10 of 50 lines marks j =
 				// 39.
 				if (j == data_column_length - bestHeight - 1 && bestHeight > 0)
 				{
-					GameManager.instance.uiManager.setBestLineHeight(startPos_y - ((float)j - 0.5f) * step, playerColor, screen_width / 2f);
+					GameManager.instance.uiManager.setBestLineHeight(startPos_y - (j - 0.5f) * step, playerColor, screen_width / 2f);
 				}
 			}
 		}

@@ -81,11 +81,11 @@ public class Obstacle : MonoBehaviour {
         // Stays on the Outsiders layer until ApplyMotion moves it to Obstacle after the entry
         // delay.
         gameObject.SetLayer("Outsiders");
-        ((Transform) rigid.transform.GetChild(0)).tag = "Trig";
+        rigid.transform.GetChild(0).tag = "Trig";
 
         // Direction is in degrees in the XY plane; speed 10 at 90 degrees gives spdVec (0, 0.83,
         // 0).
-        spdVec = (Vector3)(speed * Mathf.Cos(Mathf.PI / 180 * (float)direction) * Vector2.right * 0.083f + speed * Mathf.Sin(Mathf.PI / 180 * (float)direction) * Vector2.up * 0.083f);
+        spdVec = speed * Mathf.Cos(Mathf.PI / 180 * direction) * Vector2.right * 0.083f + speed * Mathf.Sin(Mathf.PI / 180 * direction) * Vector2.up * 0.083f;
 
         if(boomerang == 0)
         {
@@ -114,7 +114,7 @@ public class Obstacle : MonoBehaviour {
     /// </summary>
     IEnumerator ApplyMotion()
     {
-        ((Transform)rigid.transform.GetChild(0)).tag = "ObsDestroyer";
+        rigid.transform.GetChild(0).tag = "ObsDestroyer";
         yield return new WaitForSeconds(delay);
         yield return new WaitForFixedUpdate();
         startPos = rigid.position;
