@@ -85,7 +85,7 @@ public class Obstacle : MonoBehaviour {
 
         // Direction is in degrees in the XY plane; speed 10 at 90 degrees gives spdVec (0, 0.83,
         // 0).
-        spdVec = speed * Mathf.Cos(Mathf.PI / 180 * direction) * Vector2.right * 0.083f + speed * Mathf.Sin(Mathf.PI / 180 * direction) * Vector2.up * 0.083f;
+        spdVec = speed * Mathf.Cos(Mathf.Deg2Rad * direction) * Vector2.right * 0.083f + speed * Mathf.Sin(Mathf.Deg2Rad * direction) * Vector2.up * 0.083f;
 
         if(boomerang == 0)
         {
@@ -213,9 +213,9 @@ public class Obstacle : MonoBehaviour {
     {
         // Z speed is not scaled by 0.083 like X and Y, so the Z component is about twelve times
         // larger per unit of speed.
-        spdVec = (speed * Mathf.Cos(Mathf.PI / 180 * directionXY) * Vector3.right * 0.083f * Mathf.Cos(Mathf.PI / 180 * directionZ) + 
-                  speed * Mathf.Sin(Mathf.PI / 180 * directionXY) * Vector3.up * 0.083f * Mathf.Cos(Mathf.PI / 180 * directionZ) +
-                  speed * Mathf.Sin(Mathf.PI / 180 * directionZ) * Vector3.back);
+        spdVec = (speed * Mathf.Cos(Mathf.Deg2Rad * directionXY) * Vector3.right * 0.083f * Mathf.Cos(Mathf.Deg2Rad * directionZ) + 
+                  speed * Mathf.Sin(Mathf.Deg2Rad * directionXY) * Vector3.up * 0.083f * Mathf.Cos(Mathf.Deg2Rad * directionZ) +
+                  speed * Mathf.Sin(Mathf.Deg2Rad * directionZ) * Vector3.back);
     }
 
     public void setBoomerangOrFriction(int boomerang, int frictionOrPattern)

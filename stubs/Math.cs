@@ -81,6 +81,7 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Epsilon = float.Epsilon;
+        public const float Deg2Rad = PI / 180;
         public const float Rad2Deg = 180 / PI;
 
         public static float Abs(float f) => Math.Abs(f);
