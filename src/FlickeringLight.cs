@@ -31,6 +31,6 @@ public class FlickeringLight : MonoBehaviour
         // calculate last cell 
         smoothing[smoothing.Length - 1] = Random.value;
         newAmount += smoothing[smoothing.Length - 1];
-        flickeringLight.intensity = (((newAmount / smoothing.Length)*6));
+        flickeringLight.intensity = newAmount / smoothing.Length * 6;
     }
 }

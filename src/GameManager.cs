@@ -120,7 +120,7 @@ public class GameManager : MonoBehaviour
             cameraController.setSpeed(buildModeCamSpeed <= 0.1f ? 1 : buildModeCamSpeed);
         
         else if (SaveLoadManager.getLevel() < 4) //first run
-            cameraController.setSpeed(speedList[1] * (0.0085f));
+            cameraController.setSpeed(speedList[1] * 0.0085f);
         
         else if (SaveLoadManager.getLevelCycle() < this.speedList.Count - 1)
             cameraController.setSpeed(speedList[SaveLoadManager.getLevelCycle() + 1] / 100f);

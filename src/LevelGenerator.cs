@@ -104,7 +104,7 @@ public class LevelGenerator : MonoBehaviour {
 		
 		// Each version becomes three parts of three digits, read as one number, so "1.2.3" becomes
 		// 1002003 and "1.10" (1010000) compares above "1.9.9" (1009009).
-		string appVersion = FirebaseRemoteConfig.GetValue("app_version").StringValue.ToVersionDigits(); ;
+		string appVersion = FirebaseRemoteConfig.GetValue("app_version").StringValue.ToVersionDigits();
 		
 		string modifyVersion = FirebaseRemoteConfig.GetValue("modify_version").StringValue.ToVersionDigits();
 		
@@ -368,12 +368,12 @@ public class LevelGenerator : MonoBehaviour {
 
 		step = gap_width + obs_width;
 
-		startPos_x = (step)/2.0f;
+		startPos_x = step / 2.0f;
 
 
 		// Shifts the start left by three steps (7/2 in integer math is 3), so column 4 of the
 		// seven lands at x = step/2.
-		startPos_x -= step * ((regularCount / 2));
+		startPos_x -= step * (regularCount / 2);
 
 		startPos_y = halfCamHeight; // this makes first bottom static
 
@@ -512,7 +512,7 @@ public class LevelGenerator : MonoBehaviour {
 						}
 					}
 					
-					int rotation = matrix[5].ToInt($"no additional info");
+					int rotation = matrix[5].ToInt("no additional info");
 
 					Vector3 displacement = Vector3.zero;
 					// Displacements are given in tenths of a step: 5 moves half a step.
@@ -822,9 +822,9 @@ public class LevelGenerator : MonoBehaviour {
 		foreach (GameObject obj in allObstacles)
 		{
 			// The null check skips obstacles that have already been destroyed elsewhere.
-			if (obj != null && obj.gameObject != null)
+			if (obj != null)
 			{
-				Destroy(obj.gameObject);
+				Destroy(obj);
 			}
 		}
 

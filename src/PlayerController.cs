@@ -127,7 +127,7 @@ public class PlayerController : MonoBehaviour {
         Vector3 vel = this.GetComponent<Rigidbody>().velocity;
         foreach(Rigidbody rigid in rigids)
         {
-            rigid.velocity = new Vector3(Random.Range(1f, 2f) * vel.x, Random.Range(1f, 2f) * vel.y, Random.Range(1f, 2f) * vel.z) + (rigid.transform.localPosition).normalized * Random.Range(0.5f, 1.5f);
+            rigid.velocity = new Vector3(Random.Range(1f, 2f) * vel.x, Random.Range(1f, 2f) * vel.y, Random.Range(1f, 2f) * vel.z) + rigid.transform.localPosition.normalized * Random.Range(0.5f, 1.5f);
         }
     }
 
