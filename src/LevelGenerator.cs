@@ -116,19 +116,19 @@ public class LevelGenerator : MonoBehaviour {
 		//Merging and converting to int created version data. Because of that we can compare versions.
 		for (int i = 0; i < appVersion.Length; i++)
 		{
-			int pow = appVersion.Substring(i, 1).ToInt("last version");
-			lastVersionInt += pow * 10.ToPowerOf(appVersion.Length - 1 - i);
+			int digit = appVersion.Substring(i, 1).ToInt("last version");
+			lastVersionInt += digit * 10.ToPowerOf(appVersion.Length - 1 - i);
 
 		}
 		for (int i = 0; i < modifyVersion.Length; i++)
 		{
-			int pow = modifyVersion.Substring(i, 1).ToInt("modify version");
-			modifyVersionInt += pow * 10.ToPowerOf(modifyVersion.Length - 1 - i);
+			int digit = modifyVersion.Substring(i, 1).ToInt("modify version");
+			modifyVersionInt += digit * 10.ToPowerOf(modifyVersion.Length - 1 - i);
 		}
 		for (int i = 0; i < storedVersion.Length; i++)
 		{
-			int pow = storedVersion.Substring(i, 1).ToInt("actual version");
-			actualVersionInt += pow * 10.ToPowerOf(storedVersion.Length - 1 - i);
+			int digit = storedVersion.Substring(i, 1).ToInt("actual version");
+			actualVersionInt += digit * 10.ToPowerOf(storedVersion.Length - 1 - i);
 
 		}
 		
@@ -248,13 +248,13 @@ public class LevelGenerator : MonoBehaviour {
 		int level = SaveLoadManager.getLevel();
 		
 		// Levels cycle through levelOrder: with 5 entries, level 7 maps to index (7-1)%5 = 1.
-		int x = (level-1) % levelOrder.Length;
+		int orderIndex = (level-1) % levelOrder.Length;
 
 		allObstacles = new List<GameObject>();
 		// Clear right after construction has no effect; any earlier list is simply replaced, so
 		// destroyLevel must run before this.
 		allObstacles.Clear();
-		levelNumber = levelOrder[x];
+		levelNumber = levelOrder[orderIndex];
 		       
 
 		//HOTFIX : To prevent null ref.
@@ -442,7 +442,7 @@ public class LevelGenerator : MonoBehaviour {
 		// where the run ended.
 		int futureLine = gameOverLine+2;
 		int xOrigin = (regularCount+1) / 2;
-		int y = 0;
+		int shapeIndex = 0;
 		for (int i = -1; i < 2; i++)
 		{
 			// The half-step shift depends on the row width being even, which is the parity after
@@ -450,7 +450,7 @@ public class LevelGenerator : MonoBehaviour {
 			Vector3 pos = new Vector3(startPos_x + (data_line_length % 2 != 1 ? (xOrigin - i -1.5f) : (xOrigin - i)) * step, (startPos_y - (futureLine - 1) * step - 1f));
 			
 
-			GameObject obs = Instantiate(obstacles[y], pos, Quaternion.identity, transform);
+			GameObject obs = Instantiate(obstacles[shapeIndex], pos, Quaternion.identity, transform);
 			allObstacles.Add(obs);
 			obs.name = "CONTINUE_" + (i + 2);
 			obs.GetComponentInChildren<Obstacle>().i = xOrigin - i;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class RateManager : MonoBehaviour {
 
-    private static void setLastDate()
+    private static void setLastRateLevel()
     {
         SaveLoadManager.setLastRate(SaveLoadManager.getLevel());
     }
@@ -52,7 +52,7 @@ public class RateManager : MonoBehaviour {
 
     public void Rate()
     {
-        setLastDate();
+        setLastRateLevel();
         SaveLoadManager.setRateStatus(1);
         for (int i = 0; i < 5; i++)
         {
